@@ -51,8 +51,7 @@ public class RockCell : ObjectSequence {
 
 }
 
-[Serializable]
-public class RockCellArray : MultiDimensionalArray<RockCell>
+public partial class RockCellArray
 {
 	public RockCellArray(int size) : base(size){
 

@@ -7,7 +7,7 @@ using EduUtils.Interface;
 /// Serializable so that grid columns of RockCell show in the inspector.
 /// </summary>
 [Serializable]
-public class RockCellArray : GridColumnGeneric<RockCell>
+public partial class RockCellArray : GridColumnGeneric<RockCell>
 {
     
 }
