@@ -11,7 +11,7 @@ public static class Program
         string game = string.Join(" ", args);
         if (!Scenes.Has(game))
         {
-            Console.WriteLine("games: " + string.Join(", ", Scenes.Names) + ", Chapter N");
+            Console.WriteLine("games: " + string.Join(", ", Scenes.Names) + ", Chapter N (1 to " + Scenes.chapters + ")");
             return 2;
         }
         Runner runner = Runner.Start(game, Console.Out);

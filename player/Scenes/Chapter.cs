@@ -4,6 +4,8 @@ using EduUtils.Interface;
 
 public static partial class Scenes
 {
+    public const int chapters = 4;
+
     /// <summary>
     /// The chapter screen opened on chapter n (from 1): its indicator, a button a chapter (white
     /// when done, that is before n; grey otherwise) with a highlight child, the title letters and
@@ -11,7 +13,6 @@ public static partial class Scenes
     /// </summary>
     public static void Chapter(int n)
     {
-        const int chapters = 4;
         InterfacePlayList.ActionList.currentChapterIndex = n - 1;
         var cursor = Scene.Add<UICursor>("cursor", 0, 0);
         cursor.cursorTexture = new Texture2D(32, 32) { name = "hand" };

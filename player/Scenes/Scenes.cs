@@ -23,7 +23,7 @@ public static partial class Scenes
 
     public static bool Has(string game)
     {
-        return Names.Contains(game) || (game.StartsWith("Chapter ") && int.TryParse(game.Substring(8), out int n) && n > 0);
+        return Names.Contains(game) || (game.StartsWith("Chapter ") && int.TryParse(game.Substring(8), out int n) && n > 0 && n <= chapters);
     }
 
     public static void Build(string game)

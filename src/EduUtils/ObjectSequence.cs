@@ -23,6 +23,7 @@ namespace EduUtils.Visual
                     _children = new GameObject[transform.childCount];
                     for (int i = 0; i < _children.Length; i++)
                         _children[i] = transform.GetChild(i).gameObject;
+                    if (!_shown) Show(0);
                 }
                 return _children;
             }

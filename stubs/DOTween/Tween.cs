@@ -63,11 +63,11 @@ namespace DG.Tweening
             if (delay > 0)
             {
                 delay -= dt;
-                if (delay > 0)
+                if (delay > 1e-4f)
                     return;
             }
             time += backwards ? -dt : dt;
-            if (time >= duration)
+            if (time >= duration - 1e-4f)
                 Complete();
             else if (backwards && time <= 0)
             {

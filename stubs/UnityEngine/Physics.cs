@@ -12,8 +12,6 @@ namespace UnityEngine
 
         internal virtual Vector2 Size => Vector2.zero;
 
-        internal bool Live => enabled && gameObject.activeInHierarchy;
-
         internal void Box(out Vector2 min, out Vector2 max)
         {
             Vector3 s = transform.lossyScale, p = transform.position;
@@ -78,12 +76,12 @@ namespace UnityEngine
             return found;
         }
 
-        // Live colliders, oldest first.
+        // Enabled colliders of active objects, oldest first.
         static List<Collider2D> Live()
         {
             List<Collider2D> list = new List<Collider2D>();
             foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
-                if (c.Live)
+                if (c.enabled)
                     list.Add(c);
             return list;
         }
@@ -92,7 +90,7 @@ namespace UnityEngine
         {
             foreach (Rigidbody2D b in Object.FindObjectsOfType<Rigidbody2D>())
             {
-                if (b.bodyType == RigidbodyType2D.Static || !b.gameObject.activeInHierarchy)
+                if (b.bodyType == RigidbodyType2D.Static)
                     continue;
                 if (b.bodyType == RigidbodyType2D.Dynamic)
                     b.velocity.y += -9.81f * b.gravityScale * dt;
