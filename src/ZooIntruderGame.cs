@@ -80,9 +80,9 @@ public class ZooIntruderGame : GenericMainGameScript<GameObject>
         { // move the intruders back
             foreach (FaceLook faceLook in movedIntrudersFaceLooks)
             {
-                // The FaceLook sits two levels under the animal root, so the root is moved back to
-                // the saved x.
-                Transform animalTransform = faceLook.transform.parent.parent;
+                // The FaceLook sits on the intruder that ran off, so that object is moved back to
+                // its saved x.
+                Transform animalTransform = faceLook.transform;
                 animalTransform.position = new Vector3(faceLook.originalPositionX, animalTransform.position.y, animalTransform.position.z);
             }
 

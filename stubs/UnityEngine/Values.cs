@@ -59,7 +59,16 @@ namespace UnityEngine
     {
         public static Quaternion identity => default;
 
-        public Vector3 eulerAngles { get; set; }
+        Vector3 euler;
+
+        // Read back within 0..360, as a rotation has no turn count.
+        public Vector3 eulerAngles
+        {
+            get => new Vector3(Wrap(euler.x), Wrap(euler.y), Wrap(euler.z));
+            set => euler = value;
+        }
+
+        static float Wrap(float a) => (a % 360 + 360) % 360;
 
         public static Quaternion Euler(Vector3 euler) => new Quaternion { eulerAngles = euler };
     }
