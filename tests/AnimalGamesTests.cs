@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>AnimalPenSort, ZooIntruderGame, FindAnimalFamilyGame and AnimalYardGame, played through the player.</summary>
 public class AnimalGamesTests
 {
-    static void Won(Play play)
-    {
-        Assert.True(play.Runner.Ended);
-        Assert.Equal(1u, play.Runner.Result);
-        Assert.Equal(1, play.Count("result 1"));
-    }
-
     static string Pen(bool right)
     {
         bool small = Play.Shown("silhouette(Clone)").StartsWith("1");
@@ -33,7 +26,7 @@ public class AnimalGamesTests
         Assert.DoesNotContain("colour", play.Look());
         play.Do("wait 1");
         Assert.Equal(10, play.Count("sound good"));
-        Won(play);
+        play.Won();
     }
 
     static ObjectSequence[] ZooAnimals(string shown)
@@ -62,7 +55,7 @@ public class AnimalGamesTests
             }
             play.Do("wait 3");
         }
-        Won(play);
+        play.Won();
     }
 
     static string FamilyBox(bool right)
@@ -83,7 +76,7 @@ public class AnimalGamesTests
             play.Do(FamilyBox(true), "wait 4.5");
         }
         Assert.Equal(3, play.Count("Good"));
-        Won(play);
+        play.Won();
     }
 
     /// <summary>The animal the voice named last, among those shown.</summary>
@@ -108,6 +101,6 @@ public class AnimalGamesTests
             play.Do("click " + Asked(play), "wait 2");
         }
         Assert.Equal(8, play.Count("sound good"));
-        Won(play);
+        play.Won();
     }
 }

@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>The ball, banana, chick and kangaroo games, played through the player.</summary>
 public class CountingGamesTests
 {
-    static void Won(Play play)
-    {
-        Assert.True(play.Runner.Ended);
-        Assert.Equal(1u, play.Runner.Result);
-        Assert.Equal(1, play.Count("result 1"));
-    }
-
     static string Asked(Play play)
     {
         return play.Log.ToString().Split('\n').Last(l => l.StartsWith("Asking for: ")).Substring(12).Trim();
@@ -31,7 +24,7 @@ public class CountingGamesTests
             play.Do("click " + Asked(play), "wait 3");
         }
         Assert.Equal(3, play.Count("sound hooray"));
-        Won(play);
+        play.Won();
     }
 
     [Fact]
@@ -52,7 +45,7 @@ public class CountingGamesTests
             play.Do("click banana" + ((int)index.GetValue(game) + 1), "wait 5");
         }
         Assert.Equal(10, play.Count("sound munch"));
-        Won(play);
+        play.Won();
     }
 
     static int Chicks()
@@ -74,7 +67,7 @@ public class CountingGamesTests
             play.Do("click button" + Chicks(), "wait 8");
         }
         Assert.Equal(4, play.Count("Good!"));
-        Won(play);
+        play.Won();
     }
 
     static string Roo(bool up)
@@ -95,6 +88,6 @@ public class CountingGamesTests
             play.Do(Roo(true), "wait 2.5");
         }
         Assert.Equal(3, play.Count("sound click"));
-        Won(play);
+        play.Won();
     }
 }

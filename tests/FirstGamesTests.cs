@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>The chapter screen and the first three games, played through the player.</summary>
 public class FirstGamesTests
 {
-    static void Won(Play play)
-    {
-        Assert.True(play.Runner.Ended);
-        Assert.Equal(1u, play.Runner.Result);
-        Assert.Equal(1, play.Count("result 1"));
-    }
-
     [Fact]
     public void ShellsGame_APlainShellTurnsGreyOnce_TheOddShellsWin()
     {
@@ -26,7 +19,7 @@ public class FirstGamesTests
             play.Do("click odd", "wait 3");
         }
         Assert.Equal(3, play.Count("sound good"));
-        Won(play);
+        play.Won();
     }
 
     static int Stone(bool holdingTheSpotAnimal)
@@ -47,7 +40,7 @@ public class FirstGamesTests
             play.Do("click stone" + Stone(true), "wait 3");
         }
         Assert.Equal(3, play.Count("Good!"));
-        Won(play);
+        play.Won();
     }
 
     static string Cow(bool ofTheCalf)
@@ -68,7 +61,7 @@ public class FirstGamesTests
             play.Do(Cow(true), "wait 3");
         }
         Assert.Equal(3, play.Count("sound good"));
-        Won(play);
+        play.Won();
     }
 
     [Fact]

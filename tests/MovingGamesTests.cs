@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>The rock, rooster, runner, squirrel and turtle games, played through the player.</summary>
 public class MovingGamesTests
 {
-    static void Won(Play play)
-    {
-        Assert.True(play.Runner.Ended);
-        Assert.Equal(1u, play.Runner.Result);
-        Assert.Equal(1, play.Count("result 1"));
-    }
-
     [Fact]
     public void RockLabirintGame_StopsBeforeAStone_ReloadRebuilds_TheWayOutWins()
     {
@@ -25,7 +18,7 @@ public class MovingGamesTests
         play.Do("click arrow_up", "wait 1", "click arrow_right", "wait 3");
         Assert.Equal(3, play.Count("sound click"));
         Assert.Equal(1, play.Count("Level done!"));
-        Won(play);
+        play.Won();
     }
 
     static void Drop(Play play, float x)
@@ -48,7 +41,7 @@ public class MovingGamesTests
             play.Do("wait 3");
         }
         Assert.Equal(2, play.Count("sound good"));
-        Won(play);
+        play.Won();
     }
 
     [Fact]
@@ -62,7 +55,7 @@ public class MovingGamesTests
         Assert.Equal(1, play.Count("sound duck"));
         Assert.Equal(1, play.Count("sound jump"));
         Assert.Equal(1, play.Count("sound bump"));
-        Won(play);
+        play.Won();
     }
 
     [Fact]
@@ -80,7 +73,7 @@ public class MovingGamesTests
         Assert.Equal(3, play.Count("sound good"));
         var spots = Object.FindObjectsOfType<ObjectSequence>().Where(s => s.name == "spot(Clone)");
         Assert.Equal(3, spots.Select(s => s.CurrentChild.name).Distinct().Count());
-        Won(play);
+        play.Won();
     }
 
     [Fact]
@@ -93,6 +86,6 @@ public class MovingGamesTests
         play.Do("wait 1", "press", "wait 16");
         Assert.Equal(1, play.Count("sound bump"));
         Assert.True(play.Count("sound blink") > 0);
-        Won(play);
+        play.Won();
     }
 }

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using EduUtils.Visual;
+using Xunit;
 
 /// <summary>Starts a game through the player and reads what it printed.</summary>
 public class Play
@@ -20,6 +21,14 @@ public class Play
         {
             Runner.Do(command);
         }
+    }
+
+    /// <summary>The game ended with result 1, printed once.</summary>
+    public void Won()
+    {
+        Assert.True(Runner.Ended);
+        Assert.Equal(1u, Runner.Result);
+        Assert.Equal(1, Count("result 1"));
     }
 
     /// <summary>How often a line was printed so far.</summary>
