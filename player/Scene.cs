@@ -82,10 +82,10 @@ public static class Scene
     }
 
     /// <summary>An effect prefab: a short particle system that cleans up after itself.</summary>
-    public static ParticleSystemCleaner Fx(string name, Transform prefabs, float duration = 0.5f)
+    public static ParticleSystemCleaner Fx(string name, Transform prefabs)
     {
         var go = Obj(name, 0, 0, prefabs);
-        go.AddComponent<ParticleSystem>().duration = duration;
+        go.AddComponent<ParticleSystem>().duration = 0.5f;
         return go.AddComponent<ParticleSystemCleaner>();
     }
 
