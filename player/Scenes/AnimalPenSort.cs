@@ -11,7 +11,6 @@ public static partial class Scenes
         Transform prefabs = Scene.Prefabs();
         var game = Scene.Add<AnimalPenSort>("AnimalPenSort", 0, 0);
         game.gameClips = Scene.Clips("good", "bad", "end");
-        game.flowersFX = Scene.Fx("flowers", prefabs);
         game.bigFlowersFX = Scene.Fx("bigFlowers", prefabs);
         game.shapePrefab = Scene.Seq("silhouette", 0, 4, prefabs, false, penAnimals);
         game.fullColor = Color.white;
