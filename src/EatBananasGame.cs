@@ -85,10 +85,14 @@ public class EatBananasGame : GenericMainGameScript<GameObject>
         // this flag.
         if (canAskNewColor == true)
         {
+            // The same name twice in a row is avoided for 100 draws; then it gives way, since the
+            // bananas left may all show that name.
+            int iterations = 0;
             do
             {
+                iterations++;
                 currentBananaIndex = bananaRandomizer.getRandom(false);
-            } while (bananaSequences[currentBananaIndex].CurrentChild.name == previousBananaName || usedIndexes.Contains(currentBananaIndex));
+            } while ((bananaSequences[currentBananaIndex].CurrentChild.name == previousBananaName && iterations < 100) || usedIndexes.Contains(currentBananaIndex));
             previousBananaName = bananaSequences[currentBananaIndex].CurrentChild.name;
             canAskNewColor = false;
         }

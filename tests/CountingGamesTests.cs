@@ -30,8 +30,8 @@ public class CountingGamesTests
     [Fact]
     public void EatBananasGame_AWrongBananaSaddensTheDinoOnce_AllTenEaten()
     {
-        // Seed 0 (among others) hangs choosing the last banana: gaps.md section 9.
-        Random.InitState(1);
+        // With seed 0 the last banana left shows the name asked for just before it.
+        Random.InitState(0);
         var play = new Play("EatBananasGame");
         var game = Object.FindObjectsOfType<EatBananasGame>()[0];
         FieldInfo index = typeof(EatBananasGame).GetField("currentBananaIndex", BindingFlags.NonPublic | BindingFlags.Instance);
