@@ -87,8 +87,9 @@ public class AnimalYardGame : GenericMainGameScript<string>
             bigYardAnimals[i].animalChild.setCurrentChildIndex(BigAnimalRandomnes.getRandom());
             smallYardAnimals[i].animalChild.setCurrentChildIndex(SmallAnimalRandomnes.getRandom());
 
-            // Handlers are added again on every new sequence, so from the second set on each click
-            // calls the handler more than once.
+            // Removed before they are added, so each new set leaves one handler an animal.
+            bigYardAnimals[i].OnClick -= AnimalYardGame_OnClick;
+            smallYardAnimals[i].OnClick -= AnimalYardGame_OnClick;
             bigYardAnimals[i].OnClick += AnimalYardGame_OnClick;
             smallYardAnimals[i].OnClick += AnimalYardGame_OnClick;
 

@@ -72,9 +72,9 @@ public class AnimalsCaveGame : GenericMainGameScript<GameObject>
 		int _indexSpotAnimal = spotAnimalRandomnes.getRandom ();
 		animalsSpot.setCurrentChildIndex (_indexSpotAnimal);
 
-		// Refilled when one number or fewer is left, as two distinct picks are needed after the
-		// target is blocked.
-		if(animalRandomnes.randomRule.getNumbersLeft() <= 1)
+		// Refilled when two numbers or fewer are left, as one of them may be the target and two
+		// distinct picks are needed after the target is blocked.
+		if(animalRandomnes.randomRule.getNumbersLeft() <= 2)
 		{
 			animalRandomnes.randomRule.Reset ();
 		}

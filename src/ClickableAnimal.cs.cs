@@ -55,8 +55,8 @@ public class ClickableAnimal :ObjectSequence
     void AnimalChild_CurrentChildChanged(ObjectSequence target, uint index)
 	{
         selectedAnimal = target;
-        // Each change adds another subscription, so an animal shown twice raises OnClick once per
-        // subscription.
+        // Removed before it is added, so an animal shown twice still raises OnClick once a click.
+        target.CurrentChild.GetComponent<ObjectSequence>().CurrentChild.GetOrAddComponent<MouseEventSystem>().MouseEvent -= OnAnimalClick;
         target.CurrentChild.GetComponent<ObjectSequence>().CurrentChild.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnAnimalClick;
         _name = target.CurrentChild.name;
 	}

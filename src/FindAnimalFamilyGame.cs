@@ -96,6 +96,7 @@ public class FindAnimalFamilyGame : GenericMainGameScript<GameObject>
             if(IsUniqueBadAnswer(target))
             {
                 RegisterBadAnswer(target);
+                canClick = false;
 
                 Debug.Log("Bad");
 
@@ -123,7 +124,7 @@ public class FindAnimalFamilyGame : GenericMainGameScript<GameObject>
             yield return new WaitForSeconds(0.14f);
         }
 
-        // Re-enables clicking after the shake, but canClick is never cleared on a wrong answer.
+        // Re-enables clicking after the shake; a wrong answer blocks it while the box shakes.
         canClick = true;
     }
 

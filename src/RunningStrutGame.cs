@@ -106,12 +106,12 @@ public class RunningStrutGame : GenericMainGameScript<uint>
             {
                 int r;
                 // Consecutive obstacles of the same type are re-rolled so they never repeat the
-                // previous pick. This loop cannot end if a type has only one child.
+                // previous pick, unless the type has only one child.
                 do
                 {
                     r = obstacleUpRandomizer.getRandom();
                 }
-                while (r == tempUp);
+                while (r == tempUp && GetObstacleChildrenCount(ObstacleTypeEnum.UP).Length > 1);
                 tempUp = r;
                 obstacleObjSequence.setCurrentChildIndex(r);
             }
@@ -122,7 +122,7 @@ public class RunningStrutGame : GenericMainGameScript<uint>
                 {
                     r = obstacleDownRandomizer.getRandom();
                 }
-                while (r == tempDown);
+                while (r == tempDown && GetObstacleChildrenCount(ObstacleTypeEnum.DOWN).Length > 1);
                 tempDown = r;
                 obstacleObjSequence.setCurrentChildIndex(r);
             }
@@ -260,6 +260,9 @@ public class RunningStrutGame : GenericMainGameScript<uint>
         strutSmoke.SetActive(false);
         canClick = false;
         strutAnimator.Play("strut_idle");
+        // A jump or landing in progress is stopped and the runner put back on the ground.
+        strutTransform.DOKill();
+        strutTransform.position = new Vector3(strutTransform.position.x, strutGroundPositionY, strutTransform.position.z);
         cloudsTransform.DOKill();
         housesTransform.DOKill();
         Debug.Log ("END GAME GOOD!");

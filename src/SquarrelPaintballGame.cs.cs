@@ -114,8 +114,7 @@ public class SquarrelPaintballGame : GenericMainGameScript<string>
 			//Acertou
 			if(hit2d.collider != null)
 			{
-				// A hit on any other collider does nothing and leaves canClick false, so play
-				// stops until something else re-enables it.
+				// A hit on any other collider does nothing, and clicking goes on.
 				if(hit2d.collider.name == squarrelSequence.name)
 				{
 					Debug.Log("Good!");
@@ -156,6 +155,10 @@ public class SquarrelPaintballGame : GenericMainGameScript<string>
 						Invoke("SquarrelMoveBack",squarrelWaitBeforeMovingBackDuration);
 					}
 					
+				}
+				else
+				{
+					canClick = true;
 				}
 
 			}

@@ -129,8 +129,9 @@ public class ZooIntruderGame : GenericMainGameScript<GameObject>
             }
 
             os.setCurrentChildIndex(i < _intruderCount ? intruderAnimalRandom.getRandom() : normalAnimalRandom.getRandom());
-            // GetOrAdd reuses the component, but the handler is added again every round, so it can
-            // be registered more than once.
+            // GetOrAdd reuses the component; the handler is removed before it is added, so it is
+            // registered once however many rounds reuse the animal.
+            os.CurrentChild.GetOrAddComponent<MouseEventSystem>().MouseEvent -= OnAnimalCLick;
             os.CurrentChild.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnAnimalCLick;
         }
 

@@ -69,9 +69,12 @@ public class AnimalGamesTests
     {
         var play = new Play("FindAnimalFamilyGame");
         string wrong = FamilyBox(false);
-        play.Do(wrong, "wait 0.5", wrong);
+        string right = FamilyBox(true);
+        // The right box clicked while the wrong one shakes does not count.
+        play.Do(wrong, right, "wait 0.5", wrong, right, "wait 4.5");
         Assert.Equal(1, play.Count("sound bad"));
-        for (int round = 0; round < 3; round++)
+        Assert.Equal(1, play.Count("Good"));
+        for (int round = 0; round < 2; round++)
         {
             play.Do(FamilyBox(true), "wait 4.5");
         }
@@ -102,5 +105,17 @@ public class AnimalGamesTests
         }
         Assert.Equal(8, play.Count("sound good"));
         play.Won();
+    }
+
+    [Fact]
+    public void ClickableAnimal_ShownAgain_OneClickRaisesOnClickOnce()
+    {
+        var play = new Play("AnimalYardGame");
+        ClickableAnimal big1 = Object.FindObjectsOfType<ClickableAnimal>().First(a => a.name == "big1");
+        big1.animalChild.setCurrentChildIndex(big1.animalChild.CurrentChildIndex);
+        int clicks = 0;
+        big1.OnClick += animal => clicks++;
+        play.Do("click " + big1._name);
+        Assert.Equal(1, clicks);
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using EduUtils.Visual;
@@ -59,10 +60,27 @@ public class MovingGamesTests
     }
 
     [Fact]
+    public void RunningStrutGame_GroundObstaclesOfOneKindOnly_TheRunStillEnds()
+    {
+        var runner = new Runner(new StringWriter());
+        Scenes.Build("RunningStrutGame");
+        var game = Object.FindObjectsOfType<RunningStrutGame>()[0];
+        foreach (int i in new[] { 0, 2 })
+        {
+            game.obstacleSequences[i].gameObject.SetActive(false);
+            game.obstacleSequences[i] = Scene.Seq("logs" + i, 4 + 12 * i, -2.6f, game.grassesTransform, true, "log");
+            game.obstacleSequences[i].gameObject.AddComponent<ObstacleType>().obstacleType = ObstacleTypeEnum.DOWN;
+        }
+        runner.Wait(10);
+        Assert.Equal(1u, runner.Result);
+    }
+
+    [Fact]
     public void SquarrelPaintballGame_AMissMakesItLaugh_ASpotOfEachColour()
     {
         var play = new Play("SquarrelPaintballGame");
-        play.Do("wait 1", "point 0 4", "press", "release", "wait 0.2");
+        Look.Find("bush1").AddComponent<BoxCollider2D>(); // a click on it is neither hit nor miss
+        play.Do("wait 1", "click bush1", "point 0 4", "press", "release", "wait 0.2");
         Assert.Equal(1, play.Count("sound bad"));
         Assert.Contains(Play.Shown("squirrel"), new[] { "laughing", "giggling" });
         play.Do("wait 2");
