@@ -95,10 +95,10 @@ public class RunningStrutGame : GenericMainGameScript<uint>
 
         // Each randomizer is built from the children of the first obstacle sequence of that type,
         // so all sequences of one type must match in size.
-        obstacleUpRandomizer = new Randomizer(GetObstacleChildrenCount(ObstacleTypeEnum.UP), true);
-        obstacleDownRandomizer = new Randomizer(GetObstacleChildrenCount(ObstacleTypeEnum.DOWN), true);
-        int tempUp = -1;
-        int tempDown = -1;
+        obstacleUpRandomizer = new Randomizer(GetObstacleChildren(ObstacleTypeEnum.UP), true);
+        obstacleDownRandomizer = new Randomizer(GetObstacleChildren(ObstacleTypeEnum.DOWN), true);
+        int previousUp = -1;
+        int previousDown = -1;
         foreach(ObjectSequence obstacleObjSequence in obstacleSequences)
         {
             ObstacleType obstacleType = obstacleObjSequence.gameObject.GetComponent<ObstacleType>();
@@ -111,8 +111,8 @@ public class RunningStrutGame : GenericMainGameScript<uint>
                 {
                     r = obstacleUpRandomizer.getRandom();
                 }
-                while (r == tempUp && GetObstacleChildrenCount(ObstacleTypeEnum.UP).Length > 1);
-                tempUp = r;
+                while (r == previousUp && GetObstacleChildren(ObstacleTypeEnum.UP).Length > 1);
+                previousUp = r;
                 obstacleObjSequence.setCurrentChildIndex(r);
             }
             else
@@ -122,8 +122,8 @@ public class RunningStrutGame : GenericMainGameScript<uint>
                 {
                     r = obstacleDownRandomizer.getRandom();
                 }
-                while (r == tempDown && GetObstacleChildrenCount(ObstacleTypeEnum.DOWN).Length > 1);
-                tempDown = r;
+                while (r == previousDown && GetObstacleChildren(ObstacleTypeEnum.DOWN).Length > 1);
+                previousDown = r;
                 obstacleObjSequence.setCurrentChildIndex(r);
             }
         }
@@ -181,10 +181,10 @@ public class RunningStrutGame : GenericMainGameScript<uint>
     }
 
     /// <summary>
-    /// Despite its name, this returns the children array of the first sequence of the given type,
-    /// or null if there is none.
+    /// Returns the children array of the first sequence of the given type, or null if there is
+    /// none.
     /// </summary>
-    private GameObject[] GetObstacleChildrenCount(ObstacleTypeEnum obstacleType)
+    private GameObject[] GetObstacleChildren(ObstacleTypeEnum obstacleType)
     {
         for (int i = 0; i < obstacleSequences.Length; i++)
         {
