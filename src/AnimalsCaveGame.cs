@@ -129,7 +129,7 @@ public class AnimalsCaveGame : GenericMainGameScript<GameObject>
 					}
 				}
 
-				ParticleSystemCleaner star = (ParticleSystemCleaner)Instantiate(
+				ParticleSystemCleaner star = Instantiate(
 					starsFX, 
 					target.transform.position, Quaternion.identity
 					);

@@ -115,7 +115,7 @@ public class BallWayGame : GenericMainGameScript<string>
 
 	void PathDone()
 	{
-		ParticleSystemCleaner _currentStar = (ParticleSystemCleaner)Instantiate(
+		ParticleSystemCleaner _currentStar = Instantiate(
 			_stars, 
 			Vector3.zero, 
 			this.transform.rotation

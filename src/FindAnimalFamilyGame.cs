@@ -130,7 +130,7 @@ public class FindAnimalFamilyGame : GenericMainGameScript<GameObject>
 
     private void AnimalMoveComplete()
     {
-        ParticleSystemCleaner mStarsFX = Instantiate(starsFX, animalTransform.position, transform.rotation) as ParticleSystemCleaner;
+        ParticleSystemCleaner mStarsFX = Instantiate(starsFX, animalTransform.position, transform.rotation);
         mStarsFX.ParticleSystemDone += Star_ParticleSystemDone;
     }
 

@@ -168,7 +168,7 @@ public class RoosterGrainGame : GenericMainGameScript<string>
             int index = (int)other.transform.parent.GetComponent<ObjectSequence> ().CurrentChildIndex;
 
             Vector3 grainPos = new Vector3 (_grain.transform.position.x, _grain.transform.position.y - 0.5f, 0f);
-            ParticleSystemCleaner psc = Instantiate(sparkles[index], grainPos, transform.rotation);
+            Instantiate(sparkles[index], grainPos, transform.rotation);
 
             StartCoroutine(GrainCollectFail());
             Destroy(_grain.gameObject);

@@ -88,7 +88,7 @@ public class ShellsGame : GenericMainGameScript<ObjectSequence>
 		for(int i = 0; i < shellTypes.Length; i ++)
 		{
 			//SETUP UP
-			ObjectSequence spawn = Instantiate(shellPrefab) as ObjectSequence;
+			ObjectSequence spawn = Instantiate(shellPrefab);
 			spawn.transform.position = spawnPositions[i].position;
             spawn.setCurrentChildIndex(shellTypes[i]);
             // Clicks are received on the visible child, so the handler looks up the ObjectSequence
@@ -122,7 +122,7 @@ public class ShellsGame : GenericMainGameScript<ObjectSequence>
 
                 goodFXSoundclip.Play();
 
-                ParticleSystemCleaner fx = Instantiate(starsFX, Vector3.zero, transform.rotation) as ParticleSystemCleaner;
+                ParticleSystemCleaner fx = Instantiate(starsFX, Vector3.zero, transform.rotation);
                 fx.ParticleSystemDone += ShellsGame_ParticleSystemDone;
             }
             else

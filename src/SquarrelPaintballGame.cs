@@ -140,7 +140,7 @@ public class SquarrelPaintballGame : GenericMainGameScript<string>
 					{
 						gameClipsList[2].Play();
 						
-						ParticleSystemCleaner starsParticleSystemCleaner = (ParticleSystemCleaner)Instantiate(
+						ParticleSystemCleaner starsParticleSystemCleaner = Instantiate(
 							starsFX, 
 							Vector3.zero, 
 							this.transform.rotation
