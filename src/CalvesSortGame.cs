@@ -82,8 +82,8 @@ public class CalvesSortGame : GenericMainGameScript<uint>
                 float upDistance = 0.5f;
                 float upTimer = 0.5f;
                 // Moves the calf to 0.5 units below the chosen cow.
-                Vector3 temp = new Vector3(target.transform.position.x, target.transform.position.y - upDistance);
-                veal.transform.DOMove(temp, upTimer).SetEase(Ease.Linear);
+                Vector3 targetPosition = new Vector3(target.transform.position.x, target.transform.position.y - upDistance);
+                veal.transform.DOMove(targetPosition, upTimer).SetEase(Ease.Linear);
                 ParticleSystemCleaner particleC = Instantiate(starsFX, target.transform.position, transform.rotation);
                 particleC.ParticleSystemDone += CalvesSortGame_ParticleSystemDone;
             }
@@ -134,11 +134,11 @@ public class CalvesSortGame : GenericMainGameScript<uint>
         
         // The right answer plus two different wrong variants, shuffled; only the first three cows
         // get a value.
-        int[] array = new int[3] {vealPrefabTypeRandomnes.randomRule.getLastBlock() ,cowsTypeRandomnes.getRandom(), cowsTypeRandomnes.getRandom()};
-        ArrayUtils.randomize(ref array);
-        for (int i = 0; i < array.Length; i++)
+        int[] cowTypes = new int[3] {vealPrefabTypeRandomnes.randomRule.getLastBlock() ,cowsTypeRandomnes.getRandom(), cowsTypeRandomnes.getRandom()};
+        ArrayUtils.randomize(ref cowTypes);
+        for (int i = 0; i < cowTypes.Length; i++)
         {
-            cows[i].setCurrentChildIndex(array[i]);
+            cows[i].setCurrentChildIndex(cowTypes[i]);
         }
 
     }

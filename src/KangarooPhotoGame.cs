@@ -96,17 +96,17 @@ public class KangarooPhotoGame : GenericMainGameScript<Kangaroo>
     {
         if (type == MouseEventType.MOUSE_DOWN && canClick)
         {
-            Kangaroo tempObj = target.CurrentChild.GetComponent<Kangaroo>();
-            if (tempObj.isActive && tempObj.isInCorrectPosition)
+            Kangaroo clickedKangaroo = target.CurrentChild.GetComponent<Kangaroo>();
+            if (clickedKangaroo.isActive && clickedKangaroo.isInCorrectPosition)
             {
-                tempObj.ChangeHead();
+                clickedKangaroo.ChangeHead();
                 // Blocks further clicks until the photo animation finishes and DoAsk runs again
                 // from PhotoMakeDone.
                 canClick = false;
                 _currentPhoto = Instantiate(kanagarooPhotoPrefab, bigPhotos[System.Array.IndexOf(kangaroo, target)].position, transform.rotation);
                 // The photo shows the same variant as the clicked kangaroo and, one level down,
                 // the same child index as the slot.
-                int kangarooType = (int)tempObj.GetComponent<ObjectSequence>().CurrentChildIndex;
+                int kangarooType = (int)clickedKangaroo.GetComponent<ObjectSequence>().CurrentChildIndex;
                 _currentPhoto.setCurrentChildIndex(kangarooType);
                 _currentPhoto.CurrentChild.GetComponent<ObjectSequence>().setCurrentChildIndex(target.CurrentChildIndex);
                 _currentPhoto.transform.DOScale(1, 0.5f).From(1.5f, true, false).OnComplete(PhotoMakeDone);
@@ -118,10 +118,10 @@ public class KangarooPhotoGame : GenericMainGameScript<Kangaroo>
                 clickFXSoundclip.Play();
                 ResetBadAnswers();
             }
-            else if (IsUniqueBadAnswer(tempObj))
+            else if (IsUniqueBadAnswer(clickedKangaroo))
             {
                 Debug.Log("Bad!");
-                RegisterBadAnswer(tempObj);
+                RegisterBadAnswer(clickedKangaroo);
                 badFXSoundclip.Play();
             }
         }
@@ -161,8 +161,8 @@ public class KangarooPhotoGame : GenericMainGameScript<Kangaroo>
     /// </summary>
     private void Kill()
     {
-        Kangaroo[] kks = GameObject.FindObjectsOfType<Kangaroo>();
-        foreach (Kangaroo k in kks)
+        Kangaroo[] kangaroos = GameObject.FindObjectsOfType<Kangaroo>();
+        foreach (Kangaroo k in kangaroos)
         {
             k.DoKill();
         }
