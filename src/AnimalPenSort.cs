@@ -183,7 +183,7 @@ public class AnimalPenSort : GenericMainGameScript<GameObject>
     private void BigFlowers_ParticleSystemDone(ParticleSystemEvent target)
     {
         Debug.Log("END GAME GOOD!");
-        die(1);
+        die((uint)ExitCode.WIN);
     }
 
     private IEnumerator ShakeAnimalShape(Transform animalShapeTransform)

@@ -171,7 +171,7 @@ public class AnimalYardGame : GenericMainGameScript<string>
         if(asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die (1);
+            die ((uint)ExitCode.WIN);
         }
         else
         {

@@ -103,7 +103,7 @@ public class CalvesSortGame : GenericMainGameScript<uint>
         if (!vealPrefabTypeRandomnes.randomRule.hasNumbersLeft())
         {
             Debug.Log("GAME DONE!");
-            die(1);
+            die((uint)ExitCode.WIN);
             return;
         }
         FSCreen.FadeInOut(0.7f, 0.5f);

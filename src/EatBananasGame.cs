@@ -256,7 +256,7 @@ public class EatBananasGame : GenericMainGameScript<GameObject>
         if (numberOfGame >= bananaSequences.Length)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die((uint)ExitCode.WIN);
         }
         else
         {

@@ -128,7 +128,7 @@ public class HenChicksCountGame : GenericMainGameScript<string>
         {
             yield return new WaitForSeconds (0.5f);
             Debug.Log ("GAME DONE!");
-            die (1);
+            die ((uint)ExitCode.WIN);
         }
     }
 

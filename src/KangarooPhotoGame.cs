@@ -137,7 +137,7 @@ public class KangarooPhotoGame : GenericMainGameScript<Kangaroo>
         {
             Debug.Log("GAME DONE!");
             Kill();
-            die(1);
+            die((uint)ExitCode.WIN);
             return;
         }
 

@@ -112,6 +112,6 @@ public class RockLabirintGame : GenericMainGameScript<int>
     private void RockLabirintGame_ParticleSystemDone(ParticleSystemEvent target)
     {
         Debug.Log("GAME DONE!");
-        die(1);
+        die((uint)ExitCode.WIN);
     }
 }

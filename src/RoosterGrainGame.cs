@@ -190,7 +190,7 @@ public class RoosterGrainGame : GenericMainGameScript<string>
         if(_currentLevelIndex >= levels.Length)
         {
             Debug.Log ("GAME DONE!");
-            die (1);
+            die ((uint)ExitCode.WIN);
             return;
         }
         else

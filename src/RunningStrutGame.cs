@@ -266,6 +266,6 @@ public class RunningStrutGame : GenericMainGameScript<uint>
         cloudsTransform.DOKill();
         housesTransform.DOKill();
         Debug.Log ("END GAME GOOD!");
-        die (1);
+        die ((uint)ExitCode.WIN);
     }
 }

@@ -210,7 +210,7 @@ public class ZooIntruderGame : GenericMainGameScript<GameObject>
         if (roundIndex >= _rounds)
         {
             Debug.Log("END GAME!");
-            die(1);
+            die((uint)ExitCode.WIN);
             return;
         }
         // Fade in and out; CreateSequence runs on VISIBLE, and clicks return on INVISIBLE.
